@@ -1,0 +1,9 @@
+/// <summary>
+/// The zombie's states.
+/// </summary>
+public enum FsmState
+{
+    Patroling,
+    Idle,
+    Chasing
+}
