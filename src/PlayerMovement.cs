@@ -76,11 +76,8 @@ public class PlayerMovement : ManagedBehaviour
             Interact();
         }
 
-        if (Input.GetKey(KeyCode.LeftControl))
+        if (Input.GetKey(KeyCode.LeftControl) && Time.time - previousInputTime >= interactionCooldown)
         {
-            // The return exits FixedUpdate completely, so it also skips the grounded reset at the
-            // end for this step.
-            if (Time.time - previousInputTime < interactionCooldown) { return; }
             Camera.main.GetComponent<CameraFollow>().changePerspective();
             previousInputTime = Time.time;
         }
@@ -93,8 +90,9 @@ public class PlayerMovement : ManagedBehaviour
 
     private void Update()
     {
-        // Falling below y = -10 moves the player back to the stored respawn point.
-        if (transform.position.y < -10)
+        // Falling more than 10 units past y = 0 the way gravity pulls moves the player back to the
+        // stored respawn point.
+        if (transform.position.y * gravityDir() > 10)
         {
             Respawn();
         }
@@ -232,10 +230,14 @@ public class PlayerMovement : ManagedBehaviour
     {
         GameObject foundObject = getRaycastInteractable();
        
-        // Nothing is highlighted while an item is held. The previous highlight is cleared only
-        // once, when the target is lost.
+        // Nothing is highlighted while an item is held. The previous highlight is cleared when the
+        // target is lost or changes.
         if (foundObject != null && heldItem == null)
         {
+            if (lastHighlightedInteractable != null && lastHighlightedInteractable != foundObject)
+            {
+                lastHighlightedInteractable.GetComponent<Interactable>().Highlight(playerNumber, false);
+            }
             foundObject.GetComponent<Interactable>().Highlight(playerNumber, true);
             lastHighlightedInteractable = foundObject;
             ToggleReticule(true);
@@ -344,13 +346,13 @@ public class PlayerMovement : ManagedBehaviour
         if (Input.GetKey(KeyCode.UpArrow))
         {
             // The look target is one unit ahead, and its world y is shifted by lookSpeed each
-            // step. That tilts the view up or down, although the value is a height rather than an
-            // angle.
-            towards.y = addAngle(towards.y, lookSpeed);
+            // step. That tilts the view up or down; the value is a height, so it is not wrapped
+            // like an angle.
+            towards.y += lookSpeed;
         } 
         else if (Input.GetKey(KeyCode.DownArrow))
         {
-            towards.y = addAngle(towards.y, -lookSpeed);
+            towards.y -= lookSpeed;
         }
         transform.LookAt(towards, transform.up); //basically look in the frotn direction + the y change, so that the viewport always looks relative to the characters x position, 
                                                 //but the y can theoeretically look all the way up
@@ -376,13 +378,18 @@ public class PlayerMovement : ManagedBehaviour
         grounded = true;
     }
 
+    public override void OnStartServer()
+    {
+        // basically when a player connectionId is greater than 1?? it is player 2? connectionId seems to be dynamically allocated to players joining in order.
+        // Only the server's connection to each client tells the players apart; the SyncVar hands the number to the client.
+        playerNumber = System.Convert.ToInt32(GetComponent<NetworkIdentity>().connectionToClient.connectionId) + 1;
+    }
+
     public override void OnStartLocalPlayer()
     {
         // basically locally changes this client's identifying name so it is easier to figure out who this player 
         gameObject.name = "LocalPlayer";
 
-        // basically when a player connectionId is greater than 1?? it is player 2? connectionId seems to be dynamically allocated to players joining in order.
-        playerNumber = System.Convert.ToInt32(GetComponent<NetworkIdentity>().connectionToServer.connectionId) + 1;
         if(playerNumber != 1 && playerNumber != 2)
         {
             Debug.Log("weird playerNumber, not 1 or 2 " + playerNumber);

@@ -43,7 +43,7 @@ public class Switch : Interactable
         SetActive(isActive);
     }
 
-    [Command]
+    [Command(requiresAuthority = false)]
     public void CmdSetActive(bool isActive)
     {
         SetActive(isActive);
@@ -86,9 +86,9 @@ public class Switch : Interactable
             if (canUse(playerNumber))
             {
                 print("interacting");
-                // Flips the current state; the grabbableActivated term is always false here
-                // because of the early return above.
-                this.SetActive(!this.active || this.grabbableActivated);
+                // Flips the current state on the server, which syncs it to every player; the
+                // grabbableActivated term is always false here because of the early return above.
+                this.CmdSetActive(!this.active || this.grabbableActivated);
             }
         }
     }

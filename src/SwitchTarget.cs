@@ -28,11 +28,17 @@ public class SwitchTarget : SwitchListener
     }
 
     /// <summary>
-    /// Trigger runs only on activation, so the models are not swapped back when switches turn off
+    /// Trigger runs only on activation, so Update swaps the models back when switches turn off
     /// again.
     /// </summary>
     public override void Trigger()
     {
+        this.ChangeModel();
+    }
+
+    public override void Update()
+    {
+        base.Update();
         this.ChangeModel();
     }
 }

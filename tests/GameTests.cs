@@ -107,7 +107,7 @@ public class GameTests
     }
 
     [Fact]
-    public void FlippedGravityPullsThePlayerUpAndMirrorsStrafingAndTurning()
+    public void FlippedGravityPullsThePlayerUpMirrorsStrafingAndTurningAndAFallUpRespawns()
     {
         Run("A 64", "W 180");
         movement.CmdFlipGravity();
@@ -118,6 +118,8 @@ public class GameTests
         Assert.True(Position.x < -7.5f);
         Run("LeftArrow 22");
         Assert.True(player.transform.forward.x > 0.9f);
+        Run("S 20", "30"); // off the ceiling's edge, falling up
+        Assert.Equal(1, Count("LocalPlayer plays death"));
     }
 
     [Fact]
@@ -142,6 +144,8 @@ public class GameTests
         Assert.Equal("SwitchOff", Find<Renderer>("Switch").material.name);
         Assert.Null(GameObject.Find("ActiveUI"));
         Assert.NotNull(GameObject.Find("InactiveUI"));
+        Run("LeftArrow 45", "W 25", "LeftArrow 45"); // close up, straight on to Player2Switch
+        Assert.Equal("SwitchOff", Find<Renderer>("Switch").material.name);
     }
 
     [Fact]
@@ -196,7 +200,7 @@ public class GameTests
     }
 
     [Fact]
-    public void TheDoorOpensWhenAllItsSwitchesAreOn()
+    public void TheDoorOpensWhenAllItsSwitchesAreOnAndClosesWhenOneIsOff()
     {
         Run("W 15", "Space", "5");
         Assert.NotNull(GameObject.Find("DoorClosed"));
@@ -204,6 +208,8 @@ public class GameTests
         Run("5");
         Assert.Null(GameObject.Find("DoorClosed"));
         Assert.NotNull(GameObject.Find("DoorOpen"));
+        Run("UpArrow 10", "S 60", "A 60", "W 20", "Space", "5"); // back to the switch, and off
+        Assert.NotNull(GameObject.Find("DoorClosed"));
     }
 
     [Fact]

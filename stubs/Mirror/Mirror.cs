@@ -7,7 +7,7 @@ using UnityEngine;
 namespace Mirror
 {
     public class SyncVarAttribute : Attribute { }
-    public class CommandAttribute : Attribute { }
+    public class CommandAttribute : Attribute { public bool requiresAuthority = true; }
     public class ClientRpcAttribute : Attribute { }
 
     public class NetworkConnection
@@ -18,12 +18,13 @@ namespace Mirror
     public class NetworkIdentity : MonoBehaviour
     {
         public bool isLocalPlayer { get; internal set; }
-        public NetworkConnection connectionToServer { get; internal set; }
+        public NetworkConnection connectionToClient { get; internal set; }
     }
 
     public class NetworkBehaviour : MonoBehaviour
     {
         public bool isLocalPlayer => GetComponent<NetworkIdentity>()?.isLocalPlayer == true;
+        public virtual void OnStartServer() { }
         public virtual void OnStartClient() { }
         public virtual void OnStartLocalPlayer() { }
     }
@@ -35,12 +36,13 @@ namespace Mirror
 
     public static class NetworkManager
     {
-        // The host's own player joins on connection 0; every networked object then starts on this client.
+        // The host's own player joins on connection 0; every networked object then starts on the server and on this client.
         public static void StartHost(GameObject localPlayer)
         {
             NetworkIdentity identity = localPlayer.GetComponent<NetworkIdentity>();
             identity.isLocalPlayer = true;
-            identity.connectionToServer = new NetworkConnection { connectionId = 0 };
+            identity.connectionToClient = new NetworkConnection { connectionId = 0 };
+            foreach (NetworkBehaviour b in UnityEngine.Object.FindObjectsOfType<NetworkBehaviour>()) b.OnStartServer();
             foreach (NetworkBehaviour b in UnityEngine.Object.FindObjectsOfType<NetworkBehaviour>()) b.OnStartClient();
             foreach (NetworkBehaviour b in UnityEngine.Object.FindObjectsOfType<NetworkBehaviour>())
                 if (b.gameObject == localPlayer) b.OnStartLocalPlayer();
