@@ -52,10 +52,10 @@ public class SwitchListener : ManagedBehaviour
 
     private void Listen()
     {
-        bool flag = this.allActive();
+        bool allOn = this.allActive();
 
-        if (this.activated != flag)
-            this.activated = flag;
+        if (this.activated != allOn)
+            this.activated = allOn;
     }
 
     public virtual void Trigger()
