@@ -63,13 +63,13 @@ public class Zombie : Hazzard
     /// Fires every trigger once at start through NetworkAnimator.
     /// </summary>
     void initAnimationTriggers() {
-        NetworkAnimator animator = GetComponent<NetworkAnimator>();
+        NetworkAnimator networkAnimator = GetComponent<NetworkAnimator>();
 
-        animator.SetTrigger("Dance");
-        animator.SetTrigger("Turn");
-        animator.SetTrigger("Reaction");
-        animator.SetTrigger("Punch");
-        animator.SetTrigger("LookAround");
+        networkAnimator.SetTrigger("Dance");
+        networkAnimator.SetTrigger("Turn");
+        networkAnimator.SetTrigger("Reaction");
+        networkAnimator.SetTrigger("Punch");
+        networkAnimator.SetTrigger("LookAround");
     }
 
     // Update is called once per frame
