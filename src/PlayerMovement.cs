@@ -124,7 +124,6 @@ public class PlayerMovement : ManagedBehaviour
 
     private GameObject getRaycastInteractable()
     {
-        Vector3 forward = transform.TransformDirection(Vector3.forward);
         if (Physics.Raycast(Camera.main.transform.position, Camera.main.transform.forward, out RaycastHit hit, interactionDistance)
             && hit.collider != null
             && hit.collider.gameObject.layer == 3) // 3 == "interactables" the layer number isnt being recognized?
@@ -382,7 +381,7 @@ public class PlayerMovement : ManagedBehaviour
     {
         // basically when a player connectionId is greater than 1?? it is player 2? connectionId seems to be dynamically allocated to players joining in order.
         // Only the server's connection to each client tells the players apart; the SyncVar hands the number to the client.
-        playerNumber = System.Convert.ToInt32(GetComponent<NetworkIdentity>().connectionToClient.connectionId) + 1;
+        playerNumber = GetComponent<NetworkIdentity>().connectionToClient.connectionId + 1;
     }
 
     public override void OnStartLocalPlayer()

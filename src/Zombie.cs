@@ -142,7 +142,6 @@ public class Zombie : Hazzard
 
     void OnCollisionEnter(Collision collision)
     {
-        bool isLoaded = this.active;
         print("hit zombie");
         print("and is loaded");
         if (collision.gameObject.tag =="Player")
